@@ -14,7 +14,6 @@ using Aspose.Email.Outlook;
 
 using Aspose.Email.Formats.Mbox;
 using Aspose.Email.Formats;
-using Aspose.Email.Exchange;
 
 using System.Runtime.InteropServices;
 
@@ -24,7 +23,7 @@ using Aspose.Email;
 
 using Aspose.Email.Printing;
 
-using SautinSoft.UseOffice;
+using static SautinSoft.UseOffice;
 
 using NReco.PdfGenerator;
 using iTextSharp.text.pdf;
@@ -112,7 +111,7 @@ namespace QuadeRio
                         {
                             string strTempMsgPath = Path.GetTempPath();
 
-                            strTempMsgPath = strTempMsgPath + "Compress_temp.eml";
+                            strTempMsgPath = strTempMsgPath + "DELETE_LATER.mbx";
 
                             if (File.Exists(strTempMsgPath) == true)
                                 strMsgPath = strTempMsgPath;

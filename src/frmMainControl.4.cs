@@ -128,11 +128,11 @@ namespace QuadeRio
 
                 caption += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
 
-                // The destination is captured before ResetVariables, so the Explorer launch below
+                // The destination is captured before CompleteProcessing, so the Explorer launch below
                 // uses this run's destination whatever the reset changes.
                 string strTempDir = destinationTextBox.Text;
                 //reset variables before returning 
-                ResetVariables();
+                CompleteProcessing();
 
                 DialogResult result = TopMostMessageBox.Show(caption, strMessageBoxCaption);
 
@@ -151,7 +151,7 @@ namespace QuadeRio
                 // outer error box after a completed run.
                 try
                 {
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(getRootFolderPath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -159,7 +159,7 @@ namespace QuadeRio
             }
             catch (Exception Ex)
             {
-                // Any exception ends the run. The remaining files, the summary and ResetVariables
+                // Any exception ends the run. The remaining files, the summary and CompleteProcessing
                 // are all skipped.
                 DialogResult result = MessageBox.Show(Ex.Message);
             }
@@ -257,10 +257,10 @@ namespace QuadeRio
 
                 caption += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
 
-                // Captured before ResetVariables so that Explorer opens this run's destination.
+                // Captured before CompleteProcessing so that Explorer opens this run's destination.
                 string strTempDir = destinationTextBox.Text;
                 //reset variables before returning 
-                ResetVariables();
+                CompleteProcessing();
 
                 DialogResult result = TopMostMessageBox.Show(caption, strMessageBoxCaption);
 
@@ -277,7 +277,7 @@ namespace QuadeRio
 
                 try
                 {
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(getRootFolderPath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -286,7 +286,7 @@ namespace QuadeRio
             catch (Exception Ex)
             {
                 // Any exception stops the remaining files and skips the summary and
-                // ResetVariables.
+                // CompleteProcessing.
                 DialogResult result = System.Windows.Forms.MessageBox.Show(Ex.Message);
             }
         }

@@ -72,6 +72,8 @@ namespace QuadeRio
         {
             InitializeComponent();
             
+            gzip = new Chilkat.Gzip();
+            blChilkatSuccess = gzip.UnlockComponent(Bootstrap.LocalizedText.GetString(1085));
             FormClosing += new FormClosingEventHandler(frmMainControl_FormClosing);
         }
         
@@ -400,7 +402,7 @@ namespace QuadeRio
                     outputDirectory = destinationTextBox.Text.Substring(0);
                     outputDirectory = outputDirectory.Remove(lastSlashPos + 1);
                 }
-                RestoreControls();
+                CompleteProcessing();
                 TopMostMessageBox.Show(message, strMessageBoxCaption);
                 if (blDemo)
                 {
@@ -422,7 +424,7 @@ namespace QuadeRio
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                RestoreControls();
+                CompleteProcessing();
             }
         }
         
@@ -476,5 +478,201 @@ namespace QuadeRio
             }
             return true;
         }
+        
+        #region Wizard
+        private int wizardStep = 1;
+        private DateTime conversionStart;
+        
+        /// <summary>
+        /// True while the worker thread runs a conversion.
+        /// </summary>
+        public bool Converting
+        {
+            get { return worker != null && worker.IsAlive; }
+        }
+        
+        /// <summary>
+        /// Step 1: the title, and the choice of the source folder.
+        /// </summary>
+        private void BeginWizard()
+        {
+            this.Text = strApplicationTitle;
+            PadTitleText();
+            wizardStep = 1;
+            infoLabel.Text = "Step 1: choose the folder that holds the MBOX files.";
+            fileGrid.Visible = true;
+            optionsGroup.Visible = false;
+            convertButton.Text = "Next";
+            convertButton.Enabled = srcMboxFiles.Count > 0;
+        }
+        
+        /// <summary>
+        /// Lists every file under the folder, subfolders included. The paths keep '\\' as their
+        /// separator, since the conversion splits them on it.
+        /// </summary>
+        public void SelectSourceFolder(string folder)
+        {
+            strSourceDirectory = folder.Replace('/', '\\').TrimEnd('\\');
+            sourceLabel.Text = strSourceDirectory;
+            srcMboxFiles.Clear();
+            fileGrid.Rows.Clear();
+            AddSourceFiles(folder);
+            convertButton.Enabled = srcMboxFiles.Count > 0;
+        }
+        
+        // A folder's own files come before its subfolders', so the files of one folder stay together.
+        private void AddSourceFiles(string folder)
+        {
+            string[] files = Directory.GetFiles(folder);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                string path = file.Replace('/', '\\');
+                srcMboxFiles.Add(path);
+                fileGrid.Rows.Add(path.Substring(strSourceDirectory.Length + 1));
+            }
+            string[] folders = Directory.GetDirectories(folder);
+            Array.Sort(folders, StringComparer.Ordinal);
+            foreach (string subFolder in folders)
+                AddSourceFiles(subFolder);
+        }
+        
+        private void browseButton_Click(object sender, EventArgs e)
+        {
+            if (wizardStep == 1)
+            {
+                if (folderDialog.ShowDialog(this) == DialogResult.OK)
+                    SelectSourceFolder(folderDialog.SelectedPath);
+            }
+            else if (progressCount == 0)
+            {
+                if (pstSaveDialog.ShowDialog(this) == DialogResult.OK)
+                    destinationTextBox.Text = pstSaveDialog.FileName.Replace('/', '\\');
+            }
+            else if (folderDialog.ShowDialog(this) == DialogResult.OK)
+                destinationTextBox.Text = folderDialog.SelectedPath.Replace('/', '\\');
+        }
+        
+        private void folderCombo_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            progressCount = folderCombo.SelectedIndex;
+            // PST and MBOX gather the messages into one file, so no file is named per message.
+            formatCombo.Enabled = progressCount != 0 && progressCount != 5;
+        }
+        
+        private void formatCombo_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            exportFormat = formatCombo.SelectedIndex;
+        }
+        
+        /// <summary>
+        /// Next on step 1; on step 2 it starts the conversion for the output type on the worker.
+        /// </summary>
+        private void convertButton_Click(object sender, EventArgs e)
+        {
+            if (wizardStep == 1)
+            {
+                wizardStep = 2;
+                infoLabel.Text = "Step 2: choose the output type, the file naming and the destination.";
+                fileGrid.Visible = false;
+                optionsGroup.Visible = true;
+                convertButton.Text = "Convert";
+                return;
+            }
+            if (destinationTextBox.Text.Trim().Length == 0)
+            {
+                TopMostMessageBox.Show("Please choose a destination.", strMessageBoxCaption);
+                return;
+            }
+            ThreadStart[] conversions = { ConvertMboxToPst, ExtractMboxFoldersQuiet, ExtractMboxFoldersHierarchy,
+                ExtractMboxFoldersHierarchy, ExportMboxFiles, ExportMboxFilesWithWriter, ExtractMboxFoldersDemoLimit,
+                ExportMboxFiles, ExtractMboxFoldersForLoop, ExportMboxToWordDocuments,
+                ExportMboxToWordDocumentsCombinedLimit, ArchiveMboxFoldersToTarGz };
+            SetInputsEnabled(false);
+            mainProgressBar.Maximum = srcMboxFiles.Count;
+            conversionStart = DateTime.Now;
+            worker = new Thread(conversions[progressCount]);
+            worker.IsBackground = true;
+            worker.Start();
+        }
+        
+        private void SetInputsEnabled(bool enabled)
+        {
+            browseButton.Enabled = enabled;
+            convertButton.Enabled = enabled;
+            folderCombo.Enabled = enabled;
+            destinationTextBox.Enabled = enabled;
+            formatCombo.Enabled = enabled && progressCount != 0 && progressCount != 5;
+        }
+        
+        private void cancelButton_Click(object sender, EventArgs e)
+        {
+            if (Converting)
+                cancelRequested = true;
+            else
+                Close();
+        }
+        
+        private void frmMainControl_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (Converting)
+            {
+                cancelRequested = true;
+                e.Cancel = true;
+            }
+        }
+        
+        /// <summary>
+        /// Shows, from the worker, that file num + 1 of the total is being converted.
+        /// </summary>
+        private void UpdateProgress(int num)
+        {
+            Invoke((MethodInvoker)delegate
+            {
+                mainProgressBar.Value = num + 1;
+                countLabel.Text = (num + 1) + " / " + srcMboxFiles.Count;
+                statusTextBox.Text = statusText;
+                timeLabel.Text = (DateTime.Now - conversionStart).ToString(@"hh\:mm\:ss");
+            });
+        }
+        
+        /// <summary>
+        /// -1 when archiving starts, -2 when the archive is written.
+        /// </summary>
+        private void SetProgressState(int state)
+        {
+            Invoke((MethodInvoker)delegate
+            {
+                secondProgressBar.Value = -state;
+                progressLabel.Text = state == -1 ? "Writing the archive..." : "Archive written.";
+            });
+        }
+        
+        /// <summary>
+        /// Ends a run: the inputs come back and the cancel request and progress are cleared.
+        /// </summary>
+        private void CompleteProcessing()
+        {
+            Invoke((MethodInvoker)delegate
+            {
+                SetInputsEnabled(true);
+                cancelRequested = false;
+                mainProgressBar.Value = 0;
+                secondProgressBar.Value = 0;
+                progressLabel.Text = string.Empty;
+            });
+        }
+        
+        /// <summary>
+        /// The file or folder a run leaves: the .pst file for PST, else the root folder the run
+        /// made in the destination, named after the source folder.
+        /// </summary>
+        private string GetResultFilePath(string destination)
+        {
+            if (progressCount == 0)
+                return destination;
+            return destination + "\\" + strSourceDirectory.Substring(strSourceDirectory.LastIndexOf('\\') + 1);
+        }
+        #endregion
     }
 }
