@@ -47,12 +47,18 @@ namespace QuadeRio.Tests
         /// <summary>Step 2: Convert, and waits for the worker to end.</summary>
         public void Convert(int outputType, int naming, string destination)
         {
+            Start(outputType, naming, destination);
+            WaitForWorker();
+        }
+
+        /// <summary>Step 2: Convert. Until the test pumps messages, the worker waits at its first file.</summary>
+        public void Start(int outputType, int naming, string destination)
+        {
             Find<ComboBox>("folderCombo").SelectedIndex = outputType;
             if (naming >= 0)
                 Find<ComboBox>("formatCombo").SelectedIndex = naming;
             Find<TextBox>("destinationTextBox").Text = destination.Replace('/', '\\');
             Find<Button>("convertButton").PerformClick();
-            WaitForWorker();
         }
 
         public void WaitForWorker()
