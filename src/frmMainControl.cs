@@ -507,8 +507,8 @@ namespace QuadeRio
         }
         
         /// <summary>
-        /// Lists every file under the folder, subfolders included. The paths keep '\\' as their
-        /// separator, since the conversion splits them on it.
+        /// Lists every file under the folder, subfolders included. The paths take a backslash as
+        /// their separator, since the conversion splits them on it.
         /// </summary>
         public void SelectSourceFolder(string folder)
         {

@@ -21,7 +21,7 @@ namespace QuadeRio.Tests
         public readonly frmMainControl Form = Program.CreateMainForm();
         public readonly List<string> Messages = new List<string>();
         private readonly System.Windows.Forms.Timer boxCloser = new System.Windows.Forms.Timer { Interval = 50 };
-        private readonly HashSet<Form> closedBoxes = new HashSet<Form>();
+        private readonly HashSet<Form> seenBoxes = new HashSet<Form>();
 
         public FormDriver()
         {
@@ -58,18 +58,24 @@ namespace QuadeRio.Tests
             if (naming >= 0)
                 Find<ComboBox>("formatCombo").SelectedIndex = naming;
             Find<TextBox>("destinationTextBox").Text = destination.Replace('/', '\\');
+            Assert.True(Find<Button>("convertButton").Enabled, "Convert is disabled after: " + string.Join(" | ", Messages));
             Find<Button>("convertButton").PerformClick();
         }
 
         public void WaitForWorker()
         {
+            // Hidden meanwhile, so that this thread paints nothing while the worker paints its
+            // message boxes: libgdiplus under Mono can crash when two threads paint at once.
+            Form.Hide();
             DateTime limit = DateTime.Now.AddMinutes(5);
             while (Form.Converting)
             {
-                Assert.True(DateTime.Now < limit, "the conversion did not end");
+                Assert.True(DateTime.Now < limit, "the conversion did not end; open: "
+                    + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : " (hidden)"))));
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+            Form.Show();
             Application.DoEvents();
         }
 
@@ -77,10 +83,11 @@ namespace QuadeRio.Tests
         {
             foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
             {
-                if (!closedBoxes.Add(box))
-                    continue;
-                Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                box.BeginInvoke(new Action(box.Close));
+                if (seenBoxes.Add(box))
+                    Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                // Asked on every tick: a box asked to close before it shows stays open.
+                if (box.IsHandleCreated && box.Visible)
+                    box.BeginInvoke(new Action(() => { if (box.Visible) box.Close(); }));
             }
         }
 
