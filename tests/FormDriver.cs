@@ -85,7 +85,7 @@ namespace QuadeRio.Tests
             {
                 if (seenBoxes.Add(box))
                     Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
-                // Asked on every tick: a box asked to close before it shows stays open.
+                // Asked again on every tick until it is gone.
                 if (box.IsHandleCreated && box.Visible)
                     box.BeginInvoke(new Action(() => { if (box.Visible) box.Close(); }));
             }
