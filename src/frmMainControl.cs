@@ -556,8 +556,13 @@ namespace QuadeRio
         private void folderCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
             progressCount = folderCombo.SelectedIndex;
-            // PST and MBOX gather the messages into one file, so no file is named per message.
-            formatCombo.Enabled = progressCount != 0 && progressCount != 5;
+            formatCombo.Enabled = NamesFilePerMessage;
+        }
+        
+        // PST and MBOX gather the messages into one file, so no file is named per message.
+        private bool NamesFilePerMessage
+        {
+            get { return progressCount != 0 && progressCount != 5; }
         }
         
         private void formatCombo_SelectedIndexChanged(object sender, EventArgs e)
@@ -602,7 +607,7 @@ namespace QuadeRio
             convertButton.Enabled = enabled;
             folderCombo.Enabled = enabled;
             destinationTextBox.Enabled = enabled;
-            formatCombo.Enabled = enabled && progressCount != 0 && progressCount != 5;
+            formatCombo.Enabled = enabled && NamesFilePerMessage;
         }
         
         private void cancelButton_Click(object sender, EventArgs e)
