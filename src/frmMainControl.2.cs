@@ -81,7 +81,7 @@ namespace QuadeRio
 
                     string strMboxFile = folderPath + "\\" + strCurrentMenu + ".mbox";
 
-                    if (File.Exists(strMboxFile) == false)
+                    if (mboxWriter == null || strMboxFile != mboxWriterFile)
                     {
                         if (mboxWriter != null)
                         {
@@ -89,6 +89,7 @@ namespace QuadeRio
                             mboxWriter = null;
                         }
                         mboxWriter = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(strMboxFile, false);
+                        mboxWriterFile = strMboxFile;
                     }
 
                 }
@@ -411,8 +412,9 @@ namespace QuadeRio
 
 
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                MessageBox.Show(strTreePath + "\n" + ex.Message);
                             }
 
                         }
@@ -713,15 +715,18 @@ namespace QuadeRio
                                 {
                                     strFilename = Path.GetFileName(strFilename);
 
-                                    mapiAttachment.Save(folderPath + '\\' + strFilename);
+                                    //saved in the temp directory, so that no file in the output folder is overwritten
+                                    string strTempAttach = Path.GetTempPath() + strFilename;
+
+                                    mapiAttachment.Save(strTempAttach);
 
                                     string strAttachPath = folderPath + '\\' + strFilename;
 
-                                    PdfFileSpecification fileSpec = PdfFileSpecification.FileEmbedded(pdfWriter, strAttachPath, strAttachPath, null);
+                                    PdfFileSpecification fileSpec = PdfFileSpecification.FileEmbedded(pdfWriter, strTempAttach, strAttachPath, null);
                                     pdfWriter.AddFileAttachment(strAttachPath, fileSpec);
 
-                                    if (File.Exists(strAttachPath) == true)
-                                        File.Delete(strAttachPath);
+                                    if (File.Exists(strTempAttach) == true)
+                                        File.Delete(strTempAttach);
                                 }
                                 catch
                                 {
@@ -747,8 +752,9 @@ namespace QuadeRio
                                 File.Delete(strBackup);
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(strTreePath + "\n" + ex.Message);
                         }
 
                     }
@@ -950,8 +956,9 @@ namespace QuadeRio
                                 File.Delete(strBackup);
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(strTreePath + "\n" + ex.Message);
                         }
 
                     }
@@ -1151,8 +1158,9 @@ namespace QuadeRio
                                 File.Delete(strBackup);
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(strTreePath + "\n" + ex.Message);
                         }
 
                     }
@@ -1352,8 +1360,9 @@ namespace QuadeRio
                                 File.Delete(strBackup);
 
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            MessageBox.Show(strTreePath + "\n" + ex.Message);
                         }
 
                     }
@@ -1398,8 +1407,9 @@ namespace QuadeRio
                     }
                 #endregion
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(strTreePath + "\n" + ex.Message);
                 }
 
             }

@@ -464,8 +464,8 @@ namespace QuadeRio
 
         /// <summary>
         /// Runs the same per-mailbox conversion with mode 9. It then packs the whole destination
-        /// folder into one tar archive next to it and deletes that folder once the archive is
-        /// written.
+        /// folder into one tar archive next to it and, once the archive is written, deletes the
+        /// folder the run made in it.
         /// </summary>
         private void ArchiveMboxFoldersToTarGz()
         {
@@ -538,17 +538,18 @@ namespace QuadeRio
 
                 string archiveParentFolder = string.Empty;
                 string archivePath = string.Empty;
+                string archiveError = string.Empty;
 
-                // Failures in unlocking, adding or writing are swallowed. If the failure comes
-                // before archivePath is built, archivePath stays empty: the report then shows no
-                // path, outputFolder stays empty and no Explorer window opens.
+                // A failure in unlocking, adding or writing, or an exception, is reported in place
+                // of the success message, with the destination, where the converted files stay.
                 try
                 {
-                    string folderToArchive = destinationTextBox.Text;
+                    string folderToArchive = destinationTextBox.Text.TrimEnd('\\');
 
                     string archiveName = string.Empty;
-                    // Splits the destination at its last backslash, e.g. "D:\Out\Mail.x" gives
-                    // name "Mail.x" and parent "D:\Out". With no backslash, both stay empty.
+                    // Splits the destination, less a trailing backslash, at its last backslash,
+                    // e.g. "D:\Out\Mail.x" gives name "Mail.x" and parent "D:\Out". With no
+                    // backslash, both stay empty.
                     int archivePos = folderToArchive.LastIndexOf('\\');
                     if (archivePos != -1)
                     {
@@ -582,18 +583,25 @@ namespace QuadeRio
                             {
                                 SetProgressState(-2);
                                 // Reached only when WriteTarGz reports success, so if any step
-                                // fails the converted files stay on disk. The delete is recursive
-                                // and removes the whole destination folder, including anything
-                                // that was in it before this run.
-                                Directory.Delete(folderToArchive, true);
+                                // fails the converted files stay on disk. Only the folder the run
+                                // made is deleted; what else the destination held stays.
+                                Directory.Delete(GetResultFilePath(folderToArchive), true);
                             }
                         }
                     }
+                    if (!success)
+                        throw new Exception(tar1.LastErrorText);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    archiveError = ex.Message;
+                    archivePath = destinationTextBox.Text;
+                }
 
                 string message = string.Empty;
-                if (cancelRequested)
+                if (archiveError.Length > 0)
+                    message = archiveError;
+                else if (cancelRequested)
                     message = LocalizedText.GetString(92);
                 else
                     message = LocalizedText.GetString(131);

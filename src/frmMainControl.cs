@@ -85,6 +85,8 @@ namespace QuadeRio
         }
         
         Aspose.Email.Formats.Mbox.MboxrdStorageWriter mboxWriter = null;
+        // The file mboxWriter writes to.
+        private string mboxWriterFile;
         private SautinSoft.UseOffice officeConverter;
         public List<string> ListSelectedPath = null;
         public string strApplicationTitle;

@@ -19,6 +19,9 @@ namespace QuadeRio.Tests
             using (FormDriver driver = new FormDriver())
             {
                 driver.ChooseSource(MailTree.Write(temp.Path));
+                // A file of the attachment's name in the output folder is left alone.
+                Directory.CreateDirectory(temp.Sub("out/src"));
+                File.WriteAllText(temp.Sub("out/src/" + MailTree.Attachment), "mine");
                 driver.Convert(6, 0, temp.Sub("out"));
 
                 Assert.Equal("%PDF", Encoding.ASCII.GetString(File.ReadAllBytes(temp.Sub("out/src/a" + S(1006))), 0, 4));
@@ -27,6 +30,7 @@ namespace QuadeRio.Tests
                 PdfArray files = reader.Catalog.GetAsDict(PdfName.Names).GetAsDict(PdfName.Embeddedfiles).GetAsArray(PdfName.Names);
                 Assert.EndsWith(MailTree.Attachment, files.GetAsString(0).ToString());
                 reader.Close();
+                Assert.Equal("mine", File.ReadAllText(temp.Sub("out/src/" + MailTree.Attachment)));
             }
         }
 
@@ -58,11 +62,17 @@ namespace QuadeRio.Tests
                 driver.Convert(11, 0, temp.Sub("locked"));
                 Assert.True(File.Exists(temp.Sub("locked/src/sub/c" + S(994))));
                 Assert.False(File.Exists(temp.Path + S(63) + "locked" + S(1145)));
+                // The refusal is reported, with the destination where the converted files stay.
+                Assert.EndsWith(S(200) + temp.Sub("locked").Replace('/', '\\'), driver.Messages[0]);
+                Assert.False(driver.Messages[0].StartsWith(S(131)));
 
                 Chilkat.Tar.UnlockedByTest = true;
                 try
                 {
-                    driver.Convert(11, 0, temp.Sub("out"));
+                    // A destination that ends in a separator and holds a file of the user's.
+                    Directory.CreateDirectory(temp.Sub("out"));
+                    File.WriteAllText(temp.Sub("out/keep.txt"), "mine");
+                    driver.Convert(11, 0, temp.Sub("out/"));
                 }
                 finally
                 {
@@ -71,7 +81,8 @@ namespace QuadeRio.Tests
                 // The archive goes beside the destination folder, named by the hidden strings.
                 string archive = temp.Path + S(63) + "out" + S(1145);
                 Assert.Equal(S(131) + S(200) + archive.Replace('/', '\\'), driver.Messages.First(m => m.StartsWith(S(131)) && m.Contains("out")));
-                Assert.False(Directory.Exists(temp.Sub("out")));
+                Assert.Equal("mine", File.ReadAllText(temp.Sub("out/keep.txt")));
+                Assert.False(Directory.Exists(temp.Sub("out/src")));
                 using (TarInputStream tar = new TarInputStream(new GZipStream(File.OpenRead(archive), CompressionMode.Decompress), Encoding.UTF8))
                 {
                     string[] names = Enumerable.Range(0, 20).Select(i => tar.GetNextEntry()).TakeWhile(e => e != null).Select(e => e.Name).ToArray();

@@ -104,6 +104,9 @@ namespace QuadeRio.Tests
             using (FormDriver driver = new FormDriver())
             {
                 driver.ChooseSource(MailTree.Write(temp.Path));
+                // As an earlier run left it: the folder's own writer is used all the same.
+                Directory.CreateDirectory(temp.Sub("out/src/sub"));
+                File.WriteAllText(temp.Sub("out/src/sub/sub.mbox"), "");
                 driver.Convert(5, -1, temp.Sub("out"));
 
                 Assert.Equal(new[] { "Report", "Report" }, ReadMbox(temp.Sub("out/src/src.mbox")));

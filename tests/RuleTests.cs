@@ -94,7 +94,7 @@ namespace QuadeRio.Tests
         }
 
         [Fact]
-        public void FileWithoutAMailMessageIsSkipped()
+        public void FileWithoutAMailMessageIsSkippedAndReported()
         {
             using (TempFolder temp = new TempFolder())
             using (FormDriver driver = new FormDriver())
@@ -106,6 +106,7 @@ namespace QuadeRio.Tests
 
                 Assert.Equal(new[] { "a" + S(994), "b" + S(994) }, Directory.GetFiles(temp.Sub("out/src")).Select(Path.GetFileName).OrderBy(n => n));
                 Assert.True(File.Exists(temp.Sub("out/src/sub/c" + S(994))));
+                Assert.Contains(driver.Messages, m => m.StartsWith(Path.Combine(source, "junk.txt").Replace('/', '\\') + "\n"));
             }
         }
     }

@@ -18,9 +18,14 @@ namespace Chilkat
 
         public string WriteFormat { get; set; }
 
+        /// <summary>Why the last call that failed did.</summary>
+        public string LastErrorText { get; private set; }
+
         public bool UnlockComponent(string unlockCode)
         {
             unlocked = UnlockedByTest;
+            if (!unlocked)
+                LastErrorText = "UnlockComponent: the unlock code was refused.";
             return unlocked;
         }
 
@@ -28,6 +33,8 @@ namespace Chilkat
         public bool AddDirRoot(string dirPath)
         {
             dirRoot = dirPath.Replace('\\', '/').TrimEnd('/');
+            if (unlocked && !Directory.Exists(dirRoot))
+                LastErrorText = "AddDirRoot: no folder " + dirPath;
             return unlocked && Directory.Exists(dirRoot);
         }
 
