@@ -812,7 +812,9 @@ namespace QuadeRio
                                     strAttachPath = strAttachDir + "\\" + strFilename;
                                 }
 
-                                mapiAttachment.Save(strAttachPath);
+                                //an attachment with no name is not saved, so that the message is still converted
+                                if (strFilename.Length > 0)
+                                    mapiAttachment.Save(strAttachPath);
 
                                 if (strFilename.Length > 0)
                                 {
@@ -1016,7 +1018,9 @@ namespace QuadeRio
                                     strAttachPath = strAttachDir + "\\" + strFilename;
                                 }
 
-                                mapiAttachment.Save(strAttachPath);
+                                //an attachment with no name is not saved, so that the message is still converted
+                                if (strFilename.Length > 0)
+                                    mapiAttachment.Save(strAttachPath);
 
                                 if (strFilename.Length > 0)
                                 {
@@ -1218,7 +1222,9 @@ namespace QuadeRio
                                     strAttachPath = strAttachDir + "\\" + strFilename;
                                 }
 
-                                mapiAttachment.Save(strAttachPath);
+                                //an attachment with no name is not saved, so that the message is still converted
+                                if (strFilename.Length > 0)
+                                    mapiAttachment.Save(strAttachPath);
 
                                 if (strFilename.Length > 0)
                                 {

@@ -791,6 +791,12 @@ namespace QuadeRio
             }
             catch (Exception e)
             {
+                // Word is closed here too, since the loop may have thrown before CloseWord.
+                try
+                {
+                    officeConverter.CloseWord();
+                }
+                catch { }
                 MessageBox.Show(e.Message);
             }
         }
@@ -929,6 +935,11 @@ namespace QuadeRio
             }
             catch (Exception e)
             {
+                try
+                {
+                    officeConverter.CloseWord();
+                }
+                catch { }
                 DialogResult errorResult = MessageBox.Show(e.Message);
             }
         }

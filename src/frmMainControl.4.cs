@@ -112,7 +112,7 @@ namespace QuadeRio
                 }//end of while
 
                 // The shared writer is released once, after every file, including after a cancel.
-                // An exception in the loop jumps past this release.
+                // After an exception in the loop, the catch below releases it.
                 if (mboxWriter != null)
                 {
                     mboxWriter.Dispose();
@@ -161,6 +161,11 @@ namespace QuadeRio
             {
                 // Any exception ends the run. The remaining files, the summary and CompleteProcessing
                 // are all skipped.
+                if (mboxWriter != null)
+                {
+                    mboxWriter.Dispose();
+                    mboxWriter = null;
+                }
                 DialogResult result = MessageBox.Show(Ex.Message);
             }
         }

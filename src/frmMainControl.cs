@@ -50,6 +50,7 @@ namespace QuadeRio
             SizeF sizeTitle = g.MeasureString(this.Text.Trim(), this.Font);
             double TitleSize = (x - sizeTitle.Width / 2);
             SizeF spaceCharSize = g.MeasureString(" ", this.Font);
+            g.Dispose();
             double spaceChar = spaceCharSize.Width;
             string strSpace = " ";
             // The number of spaces is chosen so their total width is about half the form width
@@ -319,9 +320,10 @@ namespace QuadeRio
         /// </summary>
         private void ConvertMboxToPst()
         {
+            Aspose.Email.Outlook.Pst.PersonalStorage pst = null;
             try
             {
-                Aspose.Email.Outlook.Pst.PersonalStorage pst = Aspose.Email.Outlook.Pst.PersonalStorage.Create(destinationTextBox.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
+                pst = Aspose.Email.Outlook.Pst.PersonalStorage.Create(destinationTextBox.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                 pst.Store.ChangeDisplayName(pstSaveDialog.FileName);
                 int sourceLength = strSourceDirectory.Length;
                 int fileIndex = 0;
@@ -425,6 +427,9 @@ namespace QuadeRio
             }
             catch (Exception ex)
             {
+                // The PST is released here too, so that its file is not left open.
+                if (pst != null)
+                    pst.Dispose();
                 MessageBox.Show(ex.Message);
                 CompleteProcessing();
             }
