@@ -814,10 +814,9 @@ namespace QuadeRio
 
                                 //an attachment with no name is not saved, so that the message is still converted
                                 if (strFilename.Length > 0)
+                                {
                                     mapiAttachment.Save(strAttachPath);
 
-                                if (strFilename.Length > 0)
-                                {
                                     strAttachedFilesList = strAttachedFilesList + strFilename;
                                     strAttachedFilesList = strAttachedFilesList + ",";
 
@@ -1020,10 +1019,9 @@ namespace QuadeRio
 
                                 //an attachment with no name is not saved, so that the message is still converted
                                 if (strFilename.Length > 0)
+                                {
                                     mapiAttachment.Save(strAttachPath);
 
-                                if (strFilename.Length > 0)
-                                {
                                     strAttachedFilesList = strAttachedFilesList + strFilename;
                                     strAttachedFilesList = strAttachedFilesList + ",";
 
@@ -1224,10 +1222,9 @@ namespace QuadeRio
 
                                 //an attachment with no name is not saved, so that the message is still converted
                                 if (strFilename.Length > 0)
+                                {
                                     mapiAttachment.Save(strAttachPath);
 
-                                if (strFilename.Length > 0)
-                                {
                                     strAttachedFilesList = strAttachedFilesList + strFilename;
                                     strAttachedFilesList = strAttachedFilesList + ",";
 
