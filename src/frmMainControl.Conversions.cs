@@ -14,7 +14,7 @@ namespace QuadeRio
         /// the destination. Afterwards it reports, adds the trial notice and opens the output
         /// folder and the result file.
         /// </summary>
-        private void ExtractMboxFoldersHierarchy()
+        private void ConvertMboxToEml()
         {
             try
             {
@@ -97,7 +97,7 @@ namespace QuadeRio
                     // Receives the mailbox index, the mirrored folder and the source path. The
                     // second argument is the only thing that differs between the loops in this
                     // file: 2, 1, 5, 6, 9, 7 and 8.
-                    ReadFolderStructure(i, 2, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 2, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 string message = string.Empty;
@@ -147,9 +147,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same flow as ExtractMboxFoldersHierarchy, but passes mode 1 to ReadFolderStructure.
+        /// Same flow as ConvertMboxToEml, but passes mode 1 to ConvertMboxFile.
         /// </summary>
-        private void ExtractMboxFoldersQuiet()
+        private void ConvertMboxToMsg()
         {
             try
             {
@@ -215,7 +215,7 @@ namespace QuadeRio
                         }
                     }
 
-                    ReadFolderStructure(i, 1, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 1, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 string message = string.Empty;
@@ -255,10 +255,10 @@ namespace QuadeRio
         }
         
         /// <summary>
-        /// Same flow as ExtractMboxFoldersHierarchy with mode 5. The trial limit here is the same
+        /// Same flow as ConvertMboxToEml with mode 5. The trial limit here is the same
         /// 25-mailbox check as in the other methods.
         /// </summary>
-        private void ExtractMboxFoldersDemoLimit()
+        private void ConvertMboxToPdf()
         {
             try
             {
@@ -320,7 +320,7 @@ namespace QuadeRio
                         }
                     }
 
-                    ReadFolderStructure(i, 5, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 5, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 string message = string.Empty;
@@ -357,9 +357,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same flow as ExtractMboxFoldersHierarchy, but passes mode 6 to ReadFolderStructure.
+        /// Same flow as ConvertMboxToEml, but passes mode 6 to ConvertMboxFile.
         /// </summary>
-        private void ExtractMboxFoldersForLoop()
+        private void ConvertMboxToImage()
         {
             try
             {
@@ -423,7 +423,7 @@ namespace QuadeRio
                         }
                     }
 
-                    ReadFolderStructure(i, 6, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 6, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 string message = string.Empty;
@@ -467,7 +467,7 @@ namespace QuadeRio
         /// folder into one tar archive next to it and, once the archive is written, deletes the
         /// folder the run made in it.
         /// </summary>
-        private void ArchiveMboxFoldersToTarGz()
+        private void ConvertMboxToTarGz()
         {
             try
             {
@@ -533,7 +533,7 @@ namespace QuadeRio
 
                     // The conversion must finish for every mailbox before the archive step, since
                     // the archive takes the destination folder as it stands.
-                    ReadFolderStructure(i, 9, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 9, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 string archiveParentFolder = string.Empty;
@@ -654,7 +654,7 @@ namespace QuadeRio
         /// Starts Word through UseOffice, converts each mailbox with mode 7 and closes Word. It
         /// then reports like the other methods.
         /// </summary>
-        private void ExportMboxToWordDocuments()
+        private void ConvertMboxToDoc()
         {
             try
             {
@@ -751,7 +751,7 @@ namespace QuadeRio
                         }
                     }
 
-                    ReadFolderStructure(i, 7, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 7, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 try
@@ -802,9 +802,9 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// Same flow as ExportMboxToWordDocuments, but passes mode 8 to ReadFolderStructure.
+        /// Same flow as ConvertMboxToDoc, but passes mode 8 to ConvertMboxFile.
         /// </summary>
-        private void ExportMboxToWordDocumentsCombinedLimit()
+        private void ConvertMboxToRtf()
         {
             try
             {
@@ -894,7 +894,7 @@ namespace QuadeRio
                         }
                     }
 
-                    ReadFolderStructure(i, 8, null, targetFolder, srcMboxFiles[i].ToString(), "");
+                    ConvertMboxFile(i, 8, null, targetFolder, srcMboxFiles[i].ToString(), "");
                 }
 
                 try

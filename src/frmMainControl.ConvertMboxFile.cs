@@ -38,7 +38,7 @@ namespace QuadeRio
 
         
         #region Read Folder
-        public void ReadFolderStructure(int num,int iSavingType,FolderInfo folderInfo_Write,String folderPath,string  strTreePath,string strCurrentFolder)
+        public void ConvertMboxFile(int num,int iSavingType,FolderInfo folderInfo_Write,String folderPath,string  strTreePath,string strCurrentFolder)
         {
             
 

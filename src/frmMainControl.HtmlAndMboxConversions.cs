@@ -16,7 +16,7 @@ namespace QuadeRio
         /// <summary>
         /// This function exports the user's Mbox file(s) and releases the shared Mbox writer when done.
         /// </summary>
-        private void ExportMboxFilesWithWriter()
+        private void ConvertMboxToMbox()
         {
             try
             {
@@ -104,9 +104,9 @@ namespace QuadeRio
                         }//end of while
                     }//end of if																
 
-                    // This passes 4 where ExportMboxFiles passes 3. Apart from the writer release
+                    // This passes 4 where ConvertMboxToHtml passes 3. Apart from the writer release
                     // below, the two methods are otherwise identical.
-                    this.ReadFolderStructure(i, 4, null, strSrcDirectoryToAdd, srcMboxFiles[i].ToString(), "");
+                    this.ConvertMboxFile(i, 4, null, strSrcDirectoryToAdd, srcMboxFiles[i].ToString(), "");
 
                     i++;
                 }//end of while
@@ -173,7 +173,7 @@ namespace QuadeRio
         /// <summary>
         /// This function exports the user's Mbox file(s).
         /// </summary>
-        private void ExportMboxFiles()
+        private void ConvertMboxToHtml()
         {
             try
             {
@@ -190,7 +190,7 @@ namespace QuadeRio
                     //if Demo Mode is on
                     if (blDemo)
                     {
-                        // As in ExportMboxFilesWithWriter, only indices 0 to 24 are converted in
+                        // As in ConvertMboxToMbox, only indices 0 to 24 are converted in
                         // demo mode.
                         if (i >= 25) //there is a limit of 25 files in demo mode
                             break;
@@ -248,7 +248,7 @@ namespace QuadeRio
                     }//end of if																
 
                     // This passes 3, and there is no shared writer to release afterwards.
-                    this.ReadFolderStructure(i, 3, null, strSrcDirectoryToAdd, srcMboxFiles[i].ToString(), "");
+                    this.ConvertMboxFile(i, 3, null, strSrcDirectoryToAdd, srcMboxFiles[i].ToString(), "");
 
                     i++;
                 }//end of while

@@ -383,7 +383,7 @@ namespace QuadeRio
                         }
                     }
                     
-                    ReadFolderStructure(fileIndex, 0, folder, "", srcMboxFiles[fileIndex].ToString(), "");
+                    ConvertMboxFile(fileIndex, 0, folder, "", srcMboxFiles[fileIndex].ToString(), "");
                     fileIndex++;
                 }
                 // The PST is disposed before the report and before the output is opened, on both
@@ -596,10 +596,10 @@ namespace QuadeRio
                 TopMostMessageBox.Show("Please choose a destination.", strMessageBoxCaption);
                 return;
             }
-            ThreadStart[] conversions = { ConvertMboxToPst, ExtractMboxFoldersQuiet, ExtractMboxFoldersHierarchy,
-                ExtractMboxFoldersHierarchy, ExportMboxFiles, ExportMboxFilesWithWriter, ExtractMboxFoldersDemoLimit,
-                ExportMboxFiles, ExtractMboxFoldersForLoop, ExportMboxToWordDocuments,
-                ExportMboxToWordDocumentsCombinedLimit, ArchiveMboxFoldersToTarGz };
+            ThreadStart[] conversions = { ConvertMboxToPst, ConvertMboxToMsg, ConvertMboxToEml,
+                ConvertMboxToEml, ConvertMboxToHtml, ConvertMboxToMbox, ConvertMboxToPdf,
+                ConvertMboxToHtml, ConvertMboxToImage, ConvertMboxToDoc,
+                ConvertMboxToRtf, ConvertMboxToTarGz };
             SetInputsEnabled(false);
             mainProgressBar.Maximum = srcMboxFiles.Count;
             conversionStart = DateTime.Now;
