@@ -193,7 +193,7 @@ namespace QuadeRio
                     else if (iSavingType == 3)
                     {
 
-                        if (progressCount == 7)
+                        if (outputType == 7)
                         {
                             string strFinal = string.Empty;
                             string strFileName = string.Empty;
@@ -463,7 +463,7 @@ namespace QuadeRio
                         
                         }
 
-                        if (progressCount == 3)
+                        if (outputType == 3)
                             strFinal = strFinal + LocalizedText.GetString(1003);
 
 

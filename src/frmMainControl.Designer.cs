@@ -20,10 +20,10 @@ namespace QuadeRio
             this.browseButton = new System.Windows.Forms.Button();
             this.fileGrid = new System.Windows.Forms.DataGridView();
             this.optionsGroup = new System.Windows.Forms.GroupBox();
-            this.folderLabel = new System.Windows.Forms.Label();
-            this.folderCombo = new System.Windows.Forms.ComboBox();
+            this.outputTypeLabel = new System.Windows.Forms.Label();
+            this.outputTypeCombo = new System.Windows.Forms.ComboBox();
             this.radioOption = new System.Windows.Forms.RadioButton();
-            this.formatCombo = new System.Windows.Forms.ComboBox();
+            this.fileNameFormatCombo = new System.Windows.Forms.ComboBox();
             this.destinationTextBox = new System.Windows.Forms.TextBox();
             this.statusLabel = new System.Windows.Forms.Label();
             this.statusTextBox = new System.Windows.Forms.TextBox();
@@ -31,7 +31,7 @@ namespace QuadeRio
             this.timeLabel = new System.Windows.Forms.Label();
             this.mainProgressBar = new System.Windows.Forms.ProgressBar();
             this.progressLabel = new System.Windows.Forms.Label();
-            this.secondProgressBar = new System.Windows.Forms.ProgressBar();
+            this.archiveProgressBar = new System.Windows.Forms.ProgressBar();
             this.registerButton = new System.Windows.Forms.Button();
             this.convertButton = new System.Windows.Forms.Button();
             this.cancelButton = new System.Windows.Forms.Button();
@@ -99,10 +99,10 @@ namespace QuadeRio
             // 
             // optionsGroup
             // 
-            this.optionsGroup.Controls.Add(this.folderLabel);
-            this.optionsGroup.Controls.Add(this.folderCombo);
+            this.optionsGroup.Controls.Add(this.outputTypeLabel);
+            this.optionsGroup.Controls.Add(this.outputTypeCombo);
             this.optionsGroup.Controls.Add(this.radioOption);
-            this.optionsGroup.Controls.Add(this.formatCombo);
+            this.optionsGroup.Controls.Add(this.fileNameFormatCombo);
             this.optionsGroup.Controls.Add(this.destinationTextBox);
             this.optionsGroup.Location = new System.Drawing.Point(12, 108);
             this.optionsGroup.Name = "optionsGroup";
@@ -110,22 +110,22 @@ namespace QuadeRio
             this.optionsGroup.Text = "Options";
             this.optionsGroup.Visible = false;
             // 
-            // folderLabel
+            // outputTypeLabel
             // 
-            this.folderLabel.Location = new System.Drawing.Point(12, 30);
-            this.folderLabel.Name = "folderLabel";
-            this.folderLabel.Size = new System.Drawing.Size(110, 20);
-            this.folderLabel.Text = "Save as:";
+            this.outputTypeLabel.Location = new System.Drawing.Point(12, 30);
+            this.outputTypeLabel.Name = "outputTypeLabel";
+            this.outputTypeLabel.Size = new System.Drawing.Size(110, 20);
+            this.outputTypeLabel.Text = "Save as:";
             // 
-            // folderCombo
+            // outputTypeCombo
             // 
-            this.folderCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.folderCombo.Items.AddRange(new object[] {
+            this.outputTypeCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.outputTypeCombo.Items.AddRange(new object[] {
             "PST", "MSG", "EML", "EMLX", "HTML", "MBOX", "PDF", "MHTML", "Image (TIFF)", "DOC", "RTF", "EML in tar.gz"});
-            this.folderCombo.Location = new System.Drawing.Point(130, 27);
-            this.folderCombo.Name = "folderCombo";
-            this.folderCombo.Size = new System.Drawing.Size(200, 21);
-            this.folderCombo.SelectedIndexChanged += new System.EventHandler(this.folderCombo_SelectedIndexChanged);
+            this.outputTypeCombo.Location = new System.Drawing.Point(130, 27);
+            this.outputTypeCombo.Name = "outputTypeCombo";
+            this.outputTypeCombo.Size = new System.Drawing.Size(200, 21);
+            this.outputTypeCombo.SelectedIndexChanged += new System.EventHandler(this.outputTypeCombo_SelectedIndexChanged);
             // 
             // radioOption
             // 
@@ -135,10 +135,10 @@ namespace QuadeRio
             this.radioOption.Size = new System.Drawing.Size(116, 20);
             this.radioOption.Text = "Name files by:";
             // 
-            // formatCombo
+            // fileNameFormatCombo
             // 
-            this.formatCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.formatCombo.Items.AddRange(new object[] {
+            this.fileNameFormatCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.fileNameFormatCombo.Items.AddRange(new object[] {
             "Mailbox file name",
             "Subject_Day_Month_Year",
             "From_Subject_Year_Month_Day",
@@ -150,10 +150,10 @@ namespace QuadeRio
             "Month_Day_Year_Subject_From",
             "Year_Month_Day_From_Subject",
             "Message number"});
-            this.formatCombo.Location = new System.Drawing.Point(130, 65);
-            this.formatCombo.Name = "formatCombo";
-            this.formatCombo.Size = new System.Drawing.Size(330, 21);
-            this.formatCombo.SelectedIndexChanged += new System.EventHandler(this.formatCombo_SelectedIndexChanged);
+            this.fileNameFormatCombo.Location = new System.Drawing.Point(130, 65);
+            this.fileNameFormatCombo.Name = "fileNameFormatCombo";
+            this.fileNameFormatCombo.Size = new System.Drawing.Size(330, 21);
+            this.fileNameFormatCombo.SelectedIndexChanged += new System.EventHandler(this.fileNameFormatCombo_SelectedIndexChanged);
             // 
             // destinationTextBox
             // 
@@ -200,12 +200,12 @@ namespace QuadeRio
             this.progressLabel.Name = "progressLabel";
             this.progressLabel.Size = new System.Drawing.Size(616, 18);
             // 
-            // secondProgressBar
+            // archiveProgressBar
             // 
-            this.secondProgressBar.Location = new System.Drawing.Point(12, 434);
-            this.secondProgressBar.Maximum = 2;
-            this.secondProgressBar.Name = "secondProgressBar";
-            this.secondProgressBar.Size = new System.Drawing.Size(616, 12);
+            this.archiveProgressBar.Location = new System.Drawing.Point(12, 434);
+            this.archiveProgressBar.Maximum = 2;
+            this.archiveProgressBar.Name = "archiveProgressBar";
+            this.archiveProgressBar.Size = new System.Drawing.Size(616, 12);
             // 
             // logoBox
             // 
@@ -257,7 +257,7 @@ namespace QuadeRio
             this.Controls.Add(this.timeLabel);
             this.Controls.Add(this.mainProgressBar);
             this.Controls.Add(this.progressLabel);
-            this.Controls.Add(this.secondProgressBar);
+            this.Controls.Add(this.archiveProgressBar);
             this.Controls.Add(this.logoBox);
             this.Controls.Add(this.registerButton);
             this.Controls.Add(this.convertButton);

@@ -97,8 +97,8 @@ namespace QuadeRio
         private bool cancelRequested = false;
         private Thread worker;
         private string statusText;
-        private int exportFormat = 0;
-        private int progressCount = 0;
+        private int fileNameFormat = 0;
+        private int outputType = 0;
         public string strSourceDirectory;
         
         private System.ComponentModel.IContainer components;
@@ -113,7 +113,7 @@ namespace QuadeRio
         private System.Windows.Forms.Button browseButton;
         private System.Windows.Forms.FolderBrowserDialog folderDialog;
         private System.Windows.Forms.Label progressLabel;
-        private System.Windows.Forms.ProgressBar secondProgressBar;
+        private System.Windows.Forms.ProgressBar archiveProgressBar;
         private System.Windows.Forms.Label countLabel;
         private System.Windows.Forms.Label timeLabel;
         private System.Windows.Forms.DataGridView fileGrid;
@@ -121,9 +121,9 @@ namespace QuadeRio
         private System.Windows.Forms.PictureBox logoBox;
         private System.Windows.Forms.PictureBox bannerBox;
         private System.Windows.Forms.Button registerButton;
-        private System.Windows.Forms.ComboBox formatCombo;
-        private System.Windows.Forms.ComboBox folderCombo;
-        private System.Windows.Forms.Label folderLabel;
+        private System.Windows.Forms.ComboBox fileNameFormatCombo;
+        private System.Windows.Forms.ComboBox outputTypeCombo;
+        private System.Windows.Forms.Label outputTypeLabel;
         private System.Windows.Forms.Label sourceLabel;
         private System.Windows.Forms.Button convertButton;
         private System.Windows.Forms.Label statusLabel;
@@ -147,11 +147,11 @@ namespace QuadeRio
                 logoBox.Enabled = false;
             }
             
-            exportFormat = 0;
-            formatCombo.SelectedIndex = 0;
-            folderCombo.SelectedIndex = 0;
-            progressCount = 0;
-            formatCombo.Enabled = false;
+            fileNameFormat = 0;
+            fileNameFormatCombo.SelectedIndex = 0;
+            outputTypeCombo.SelectedIndex = 0;
+            outputType = 0;
+            fileNameFormatCombo.Enabled = false;
             
             destinationTextBox.Text = System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             
@@ -172,7 +172,7 @@ namespace QuadeRio
             
         }
         /// <summary>
-        /// Builds an item name from the message according to exportFormat. Values outside 0 to 10
+        /// Builds an item name from the message according to fileNameFormat. Values outside 0 to 10
         /// return an empty string.
         /// </summary>
         private string BuildFileName(Aspose.Email.Mail.MailMessage msg, int MsgCountId, string tmpmboxfileName)
@@ -249,7 +249,7 @@ namespace QuadeRio
             {
             }
 
-            if (exportFormat == 0)
+            if (fileNameFormat == 0)
             {
                 string MboxFileNameLocal = String.Empty;
                 // Format 0 uses the mbox file name without its directory and extension, so
@@ -268,45 +268,45 @@ namespace QuadeRio
                 UniquePSTName = MboxFileNameLocal;
                 
             }
-            else if (exportFormat == 1)
+            else if (fileNameFormat == 1)
             {
                 UniquePSTName = strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
             }
-            else if (exportFormat == 2)
+            else if (fileNameFormat == 2)
             {
                 UniquePSTName = strFrom + "_" + strSubject + "_" + strYear + "_" + strMonth + "_" + strDay;
             }
-            else if (exportFormat == 3)
+            else if (fileNameFormat == 3)
             {
                 UniquePSTName = strFrom + "_" + strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
             }
-            else if (exportFormat == 4)
+            else if (fileNameFormat == 4)
             {
                 UniquePSTName = strDay + "_" + strMonth + "_" + strYear + "_" + strFrom + "_" + strSubject;
             }
-            else if (exportFormat == 5)
+            else if (fileNameFormat == 5)
             {
                 UniquePSTName = strYear + "_" + strMonth + "_" + strDay + " " + strHour + "_" + strMinute + "_" + strSecond + "_" + strFrom + "_" + strSubject;
             }
-            else if (exportFormat == 6)
+            else if (fileNameFormat == 6)
             {
                 // Hour and minute are joined with no separator, so 9:05 gives "95" and 19:05 gives
                 // "195".
                 UniquePSTName = strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
             }
-            else if (exportFormat == 7)
+            else if (fileNameFormat == 7)
             {
                 UniquePSTName = strFrom + "_" + strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
             }
-            else if (exportFormat == 8)
+            else if (fileNameFormat == 8)
             {
                 UniquePSTName = strMonth + "_" + strDay + "_" + strYear + "_" + strSubject + "_" + strFrom;
             }
-            else if (exportFormat == 9)
+            else if (fileNameFormat == 9)
             {
                 UniquePSTName = strYear + "_" + strMonth + "_" + strDay + "_" + strFrom + "_" + strSubject;
             }
-            else if (exportFormat == 10)
+            else if (fileNameFormat == 10)
             {
                 UniquePSTName = MsgCountId.ToString();
             }
@@ -551,7 +551,7 @@ namespace QuadeRio
                 if (folderDialog.ShowDialog(this) == DialogResult.OK)
                     SelectSourceFolder(folderDialog.SelectedPath);
             }
-            else if (progressCount == 0)
+            else if (outputType == 0)
             {
                 if (pstSaveDialog.ShowDialog(this) == DialogResult.OK)
                     destinationTextBox.Text = pstSaveDialog.FileName.Replace('/', '\\');
@@ -560,21 +560,21 @@ namespace QuadeRio
                 destinationTextBox.Text = folderDialog.SelectedPath.Replace('/', '\\');
         }
         
-        private void folderCombo_SelectedIndexChanged(object sender, EventArgs e)
+        private void outputTypeCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
-            progressCount = folderCombo.SelectedIndex;
-            formatCombo.Enabled = NamesFilePerMessage;
+            outputType = outputTypeCombo.SelectedIndex;
+            fileNameFormatCombo.Enabled = NamesFilePerMessage;
         }
         
         // PST and MBOX gather the messages into one file, so no file is named per message.
         private bool NamesFilePerMessage
         {
-            get { return progressCount != 0 && progressCount != 5; }
+            get { return outputType != 0 && outputType != 5; }
         }
         
-        private void formatCombo_SelectedIndexChanged(object sender, EventArgs e)
+        private void fileNameFormatCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
-            exportFormat = formatCombo.SelectedIndex;
+            fileNameFormat = fileNameFormatCombo.SelectedIndex;
         }
         
         /// <summary>
@@ -603,7 +603,7 @@ namespace QuadeRio
             SetInputsEnabled(false);
             mainProgressBar.Maximum = srcMboxFiles.Count;
             conversionStart = DateTime.Now;
-            worker = new Thread(conversions[progressCount]);
+            worker = new Thread(conversions[outputType]);
             worker.IsBackground = true;
             worker.Start();
         }
@@ -612,9 +612,9 @@ namespace QuadeRio
         {
             browseButton.Enabled = enabled;
             convertButton.Enabled = enabled;
-            folderCombo.Enabled = enabled;
+            outputTypeCombo.Enabled = enabled;
             destinationTextBox.Enabled = enabled;
-            formatCombo.Enabled = enabled && NamesFilePerMessage;
+            fileNameFormatCombo.Enabled = enabled && NamesFilePerMessage;
         }
         
         private void cancelButton_Click(object sender, EventArgs e)
@@ -655,7 +655,7 @@ namespace QuadeRio
         {
             Invoke((MethodInvoker)delegate
             {
-                secondProgressBar.Value = -state;
+                archiveProgressBar.Value = -state;
                 progressLabel.Text = state == -1 ? "Writing the archive..." : "Archive written.";
             });
         }
@@ -670,7 +670,7 @@ namespace QuadeRio
                 SetInputsEnabled(true);
                 cancelRequested = false;
                 mainProgressBar.Value = 0;
-                secondProgressBar.Value = 0;
+                archiveProgressBar.Value = 0;
                 progressLabel.Text = string.Empty;
             });
         }
@@ -681,7 +681,7 @@ namespace QuadeRio
         /// </summary>
         private string GetResultFilePath(string destination)
         {
-            if (progressCount == 0)
+            if (outputType == 0)
                 return destination;
             return destination + "\\" + strSourceDirectory.Substring(strSourceDirectory.LastIndexOf('\\') + 1);
         }

@@ -54,9 +54,9 @@ namespace QuadeRio.Tests
         /// <summary>Step 2: Convert. Until the test pumps messages, the worker waits at its first file.</summary>
         public void Start(int outputType, int naming, string destination)
         {
-            Find<ComboBox>("folderCombo").SelectedIndex = outputType;
+            Find<ComboBox>("outputTypeCombo").SelectedIndex = outputType;
             if (naming >= 0)
-                Find<ComboBox>("formatCombo").SelectedIndex = naming;
+                Find<ComboBox>("fileNameFormatCombo").SelectedIndex = naming;
             Find<TextBox>("destinationTextBox").Text = destination.Replace('/', '\\');
             Assert.True(Find<Button>("convertButton").Enabled, "Convert is disabled after: " + string.Join(" | ", Messages));
             Find<Button>("convertButton").PerformClick();

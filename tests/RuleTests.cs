@@ -70,7 +70,7 @@ namespace QuadeRio.Tests
 
                 Assert.False(driver.Form.Converting);
                 Assert.Single(driver.Messages);
-                Assert.True(driver.Find<ComboBox>("folderCombo").Enabled);
+                Assert.True(driver.Find<ComboBox>("outputTypeCombo").Enabled);
             }
         }
 
