@@ -73,13 +73,13 @@ namespace QuadeRio
                 if (iSavingType == 4)
                 {
 
-                    string strCurrentMenu = string.Empty;
+                    string strFolderName = string.Empty;
 
                     int iposi = folderPath.LastIndexOf('\\');
                     if (iposi != -1)
-                        strCurrentMenu = folderPath.Substring(iposi + 1);
+                        strFolderName = folderPath.Substring(iposi + 1);
 
-                    string strMboxFile = folderPath + "\\" + strCurrentMenu + ".mbox";
+                    string strMboxFile = folderPath + "\\" + strFolderName + ".mbox";
 
                     if (mboxWriter == null || strMboxFile != mboxWriterFile)
                     {
@@ -134,10 +134,10 @@ namespace QuadeRio
                     MapiMessage outlookMessage = MapiMessage.FromMailMessage(msg);
 
                     //classify a message and convert it back to a .NET MailMessage
-                    MailMessageInterpretor intepretor = MailMessageInterpretorFactory.Instance.GetIntepretor(outlookMessage.MessageClass);
+                    MailMessageInterpretor interpretor = MailMessageInterpretorFactory.Instance.GetIntepretor(outlookMessage.MessageClass);
 
 
-                    MailMessage mailMessage = intepretor.Interpret(outlookMessage);
+                    MailMessage mailMessage = interpretor.Interpret(outlookMessage);
 
 
                     //''''''''''''''''''''''''''''''''''''''''''''''''''SAVE MESSAGE TO .pst directory
@@ -290,7 +290,7 @@ namespace QuadeRio
                                     File.Delete(strEML);
 
                                 //LOAD HTML FILE
-                                byte[] strEMLData = File.ReadAllBytes(strFinal);
+                                byte[] htmlData = File.ReadAllBytes(strFinal);
 
                                 MapiMessage emlMapiMsg = MapiMessage.FromMailMessage(myMail);
 
@@ -402,7 +402,7 @@ namespace QuadeRio
                                 strHTML = strHTML + LocalizedText.GetString(960);
 
                                 //BODY
-                                strHTML = strHTML + Encoding.UTF8.GetString(strEMLData);
+                                strHTML = strHTML + Encoding.UTF8.GetString(htmlData);
 
                                 strHTML = strHTML + LocalizedText.GetString(965);
 
@@ -426,18 +426,18 @@ namespace QuadeRio
                     {
 
 
-                        string strH1 =string.Empty;
+                        string strFileName =string.Empty;
 
-                        strH1=BuildFileName(mailMessage, num,strTreePath);
+                        strFileName=BuildFileName(mailMessage, num,strTreePath);
 
                        // DUPLICATED FILES NAME RENAME!
-                         string   strFinal = folderPath + "\\" + strH1 + LocalizedText.GetString(994);
+                         string   strFinal = folderPath + "\\" + strFileName + LocalizedText.GetString(994);
 
                         if (File.Exists(strFinal) == true)
                         {
 
                             strFinal = string.Empty;
-                            strFinal = folderPath + "\\" + strH1 + "_" + Convert.ToString(num) + LocalizedText.GetString(994);
+                            strFinal = folderPath + "\\" + strFileName + "_" + Convert.ToString(num) + LocalizedText.GetString(994);
 
                         
                         }
@@ -489,15 +489,15 @@ namespace QuadeRio
                         {
                             MailMessage myMail = Aspose.Email.Mail.MailMessage.Load(strEML);
 
-                            string strBackup = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
+                            string strHtmlPath = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
 
-                            myMail.Save(strBackup, Aspose.Email.Mail.SaveOptions.DefaultHtml);
+                            myMail.Save(strHtmlPath, Aspose.Email.Mail.SaveOptions.DefaultHtml);
 
                             if (File.Exists(strEML) == true)
                                 File.Delete(strEML);
 
                             //LOAD HTML FILE
-                            byte[] strEMLData = File.ReadAllBytes(strBackup);
+                            byte[] htmlData = File.ReadAllBytes(strHtmlPath);
 
                             MapiMessage emlMapiMsg = MapiMessage.FromMailMessage(myMail);
 
@@ -609,12 +609,12 @@ namespace QuadeRio
                             strHTML = strHTML + LocalizedText.GetString(960);
 
                             //BODY
-                            strHTML = strHTML + Encoding.UTF8.GetString(strEMLData);
+                            strHTML = strHTML + Encoding.UTF8.GetString(htmlData);
 
                             strHTML = strHTML + LocalizedText.GetString(965);
 
 
-                            File.WriteAllBytes(strBackup, Encoding.UTF8.GetBytes(strHTML));
+                            File.WriteAllBytes(strHtmlPath, Encoding.UTF8.GetBytes(strHTML));
 
 
                             string strFinal = string.Empty;
@@ -662,7 +662,7 @@ namespace QuadeRio
 
                             try
                             {
-                                pdfConverter.GeneratePdfFromFile(strBackup, null, strPdfTarget);
+                                pdfConverter.GeneratePdfFromFile(strHtmlPath, null, strPdfTarget);
                             }
                             catch
                             {
@@ -677,8 +677,8 @@ namespace QuadeRio
                                 strTempPdf = strTempPdf + LocalizedText.GetString(1015) + LocalizedText.GetString(1006);
                                 strTempHtml = strTempHtml + LocalizedText.GetString(1015) + ".html";
 
-                                if (File.Exists(strBackup) == true)
-                                    File.Copy(strBackup, strTempHtml, true);
+                                if (File.Exists(strHtmlPath) == true)
+                                    File.Copy(strHtmlPath, strTempHtml, true);
 
                                 pdfConverter.GeneratePdfFromFile(strTempHtml, null, strTempPdf);
 
@@ -748,8 +748,8 @@ namespace QuadeRio
                                 File.Delete(strStamped);
                             }
 
-                            if (File.Exists(strBackup) == true)
-                                File.Delete(strBackup);
+                            if (File.Exists(strHtmlPath) == true)
+                                File.Delete(strHtmlPath);
 
                         }
                         catch (Exception ex)
@@ -769,14 +769,14 @@ namespace QuadeRio
                         {
                             MailMessage myMail = Aspose.Email.Mail.MailMessage.Load(strEML);
 
-                            string strBackup = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
+                            string strHtmlPath = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
 
-                            myMail.Save(strBackup, Aspose.Email.Mail.SaveOptions.DefaultHtml);
+                            myMail.Save(strHtmlPath, Aspose.Email.Mail.SaveOptions.DefaultHtml);
 
                             if (File.Exists(strEML) == true)
                                 File.Delete(strEML);
 
-                            byte[] strEMLData = File.ReadAllBytes(strBackup);
+                            byte[] htmlData = File.ReadAllBytes(strHtmlPath);
 
                             MapiMessage emlMapiMsg = MapiMessage.FromMailMessage(myMail);
 
@@ -906,13 +906,13 @@ namespace QuadeRio
                             strHTML = strHTML + LocalizedText.GetString(960);
 
                             //BODY
-                            strHTML = strHTML + Encoding.UTF8.GetString(strEMLData);
+                            strHTML = strHTML + Encoding.UTF8.GetString(htmlData);
 
                             strHTML = strHTML + LocalizedText.GetString(965);
 
                             myMail.HtmlBody = strHTML;
 
-                            File.WriteAllBytes(strBackup, Encoding.UTF8.GetBytes(strHTML));
+                            File.WriteAllBytes(strHtmlPath, Encoding.UTF8.GetBytes(strHTML));
 
 
                             string strFinal = string.Empty;
@@ -953,8 +953,8 @@ namespace QuadeRio
                             mailPrinter.FormattingFlags = MessageFormattingFlags.None;
                             mailPrinter.Print(myMail, strFinal, default(PrintFormat));
 
-                            if (File.Exists(strBackup) == true)
-                                File.Delete(strBackup);
+                            if (File.Exists(strHtmlPath) == true)
+                                File.Delete(strHtmlPath);
 
                         }
                         catch (Exception ex)
@@ -974,14 +974,14 @@ namespace QuadeRio
                         {
                             MailMessage myMail = Aspose.Email.Mail.MailMessage.Load(strEML);
 
-                            string strBackup = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
+                            string strHtmlPath = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
 
-                            myMail.Save(strBackup, Aspose.Email.Mail.SaveOptions.DefaultHtml);
+                            myMail.Save(strHtmlPath, Aspose.Email.Mail.SaveOptions.DefaultHtml);
 
                             if (File.Exists(strEML) == true)
                                 File.Delete(strEML);
 
-                            byte[] strEMLData = File.ReadAllBytes(strBackup);
+                            byte[] htmlData = File.ReadAllBytes(strHtmlPath);
 
                             MapiMessage emlMapiMsg = MapiMessage.FromMailMessage(myMail);
 
@@ -1111,13 +1111,13 @@ namespace QuadeRio
                             strHTML = strHTML + LocalizedText.GetString(960);
 
                             //BODY
-                            strHTML = strHTML + Encoding.UTF8.GetString(strEMLData);
+                            strHTML = strHTML + Encoding.UTF8.GetString(htmlData);
 
                             strHTML = strHTML + LocalizedText.GetString(965);
 
                             myMail.HtmlBody = strHTML;
 
-                            File.WriteAllBytes(strBackup, Encoding.UTF8.GetBytes(strHTML));
+                            File.WriteAllBytes(strHtmlPath, Encoding.UTF8.GetBytes(strHTML));
 
 
                             string strFinal = string.Empty;
@@ -1154,10 +1154,10 @@ namespace QuadeRio
                                 strFinal = folderPath + "\\" + Convert.ToString(num) + LocalizedText.GetString(1067);
                             }
 
-                            int iConvertSuccess = officeConverter.ConvertFile(strBackup, strFinal, (eDirection)21);
+                            int iConvertSuccess = officeConverter.ConvertFile(strHtmlPath, strFinal, (eDirection)21);
 
-                            if (File.Exists(strBackup) == true)
-                                File.Delete(strBackup);
+                            if (File.Exists(strHtmlPath) == true)
+                                File.Delete(strHtmlPath);
 
                         }
                         catch (Exception ex)
@@ -1177,14 +1177,14 @@ namespace QuadeRio
                         {
                             MailMessage myMail = Aspose.Email.Mail.MailMessage.Load(strEML);
 
-                            string strBackup = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
+                            string strHtmlPath = folderPath + LocalizedText.GetString(575) + Convert.ToString(num) + ".html";
 
-                            myMail.Save(strBackup, Aspose.Email.Mail.SaveOptions.DefaultHtml);
+                            myMail.Save(strHtmlPath, Aspose.Email.Mail.SaveOptions.DefaultHtml);
 
                             if (File.Exists(strEML) == true)
                                 File.Delete(strEML);
 
-                            byte[] strEMLData = File.ReadAllBytes(strBackup);
+                            byte[] htmlData = File.ReadAllBytes(strHtmlPath);
 
                             MapiMessage emlMapiMsg = MapiMessage.FromMailMessage(myMail);
 
@@ -1314,13 +1314,13 @@ namespace QuadeRio
                             strHTML = strHTML + LocalizedText.GetString(960);
 
                             //BODY
-                            strHTML = strHTML + Encoding.UTF8.GetString(strEMLData);
+                            strHTML = strHTML + Encoding.UTF8.GetString(htmlData);
 
                             strHTML = strHTML + LocalizedText.GetString(965);
 
                             myMail.HtmlBody = strHTML;
 
-                            File.WriteAllBytes(strBackup, Encoding.UTF8.GetBytes(strHTML));
+                            File.WriteAllBytes(strHtmlPath, Encoding.UTF8.GetBytes(strHTML));
 
 
                             string strFinal = string.Empty;
@@ -1357,10 +1357,10 @@ namespace QuadeRio
                                 strFinal = folderPath + "\\" + Convert.ToString(num) + LocalizedText.GetString(1076);
                             }
 
-                            officeConverter.ConvertFile(strBackup, strFinal, (eDirection)19);
+                            officeConverter.ConvertFile(strHtmlPath, strFinal, (eDirection)19);
 
-                            if (File.Exists(strBackup) == true)
-                                File.Delete(strBackup);
+                            if (File.Exists(strHtmlPath) == true)
+                                File.Delete(strHtmlPath);
 
                         }
                         catch (Exception ex)

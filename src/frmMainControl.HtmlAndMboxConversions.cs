@@ -119,33 +119,33 @@ namespace QuadeRio
                     // Cleared so that a later null check does not dispose it again.
                     mboxWriter = null;
                 }
-                string caption;
+                string message;
 
                 if (cancelRequested)
-                    caption = "Conversion Interrupted by User";
+                    message = "Conversion Interrupted by User";
                 else
-                    caption = "Total Conversion Successful. ";
+                    message = "Total Conversion Successful. ";
 
-                caption += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
+                message += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
 
                 // The destination is captured before CompleteProcessing, so the Explorer launch below
                 // uses this run's destination whatever the reset changes.
-                string strTempDir = destinationTextBox.Text;
+                string strOutputDir = destinationTextBox.Text;
                 //reset variables before returning 
                 CompleteProcessing();
 
-                DialogResult result = TopMostMessageBox.Show(caption, strMessageBoxCaption);
+                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 //message for demo user
                 if (blDemo)
                 {
-                    caption = "7. Please Buy Full Version To Use All The Features....";
-                    TopMostMessageBox.Show(caption, strMessageBoxCaption);
+                    message = "7. Please Buy Full Version To Use All The Features....";
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 // Explorer is opened only when the destination exists.
-                if (Directory.Exists(strTempDir))
-                    System.Diagnostics.Process.Start("explorer.exe", strTempDir);
+                if (Directory.Exists(strOutputDir))
+                    System.Diagnostics.Process.Start("explorer.exe", strOutputDir);
 
                 // A failure to open the root folder is swallowed so that it does not reach the
                 // outer error box after a completed run.
@@ -253,32 +253,32 @@ namespace QuadeRio
                     i++;
                 }//end of while
 
-                string caption;
+                string message;
 
                 if (cancelRequested)
-                    caption = "Conversion Interrupted by User";
+                    message = "Conversion Interrupted by User";
                 else
-                    caption = "Total Conversion Successful. ";
+                    message = "Total Conversion Successful. ";
 
-                caption += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
+                message += ("Folder Created in the directory - " + destinationTextBox.Text.Trim());
 
                 // Captured before CompleteProcessing so that Explorer opens this run's destination.
-                string strTempDir = destinationTextBox.Text;
+                string strOutputDir = destinationTextBox.Text;
                 //reset variables before returning 
                 CompleteProcessing();
 
-                DialogResult result = TopMostMessageBox.Show(caption, strMessageBoxCaption);
+                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 //message for demo user
                 if (blDemo)
                 {
-                    caption = "7. Please Buy Full Version To Use All The Features....";
-                    TopMostMessageBox.Show(caption, strMessageBoxCaption);
+                    message = "7. Please Buy Full Version To Use All The Features....";
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 //open output directory in explorer
-                if (Directory.Exists(strTempDir))
-                    System.Diagnostics.Process.Start("explorer.exe", strTempDir);
+                if (Directory.Exists(strOutputDir))
+                    System.Diagnostics.Process.Start("explorer.exe", strOutputDir);
 
                 try
                 {

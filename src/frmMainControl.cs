@@ -165,9 +165,9 @@ namespace QuadeRio
             // clock hour.
             string DateString = DT.ToString("yyyyMMddhhmmss");
             
-            string yearString = "Your MBOX Archive Folder (" + DateString;
-            pstSaveDialog.FileName = yearString;
-            destinationTextBox.Text = destinationTextBox.Text + "\\" + yearString + ".pst";
+            string defaultPstName = "Your MBOX Archive Folder (" + DateString;
+            pstSaveDialog.FileName = defaultPstName;
+            destinationTextBox.Text = destinationTextBox.Text + "\\" + defaultPstName + ".pst";
             return true;
             
         }
@@ -177,7 +177,7 @@ namespace QuadeRio
         /// </summary>
         private string BuildFileName(Aspose.Email.Mail.MailMessage msg, int MsgCountId, string tmpmboxfileName)
         {
-            string UniquePSTName = string.Empty;
+            string strFileName = string.Empty;
             string strSubject = string.Empty;
             string strFrom = string.Empty;
             string strDay = string.Empty;
@@ -265,52 +265,52 @@ namespace QuadeRio
                 }
                 
                 
-                UniquePSTName = MboxFileNameLocal;
+                strFileName = MboxFileNameLocal;
                 
             }
             else if (fileNameFormat == 1)
             {
-                UniquePSTName = strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
+                strFileName = strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
             }
             else if (fileNameFormat == 2)
             {
-                UniquePSTName = strFrom + "_" + strSubject + "_" + strYear + "_" + strMonth + "_" + strDay;
+                strFileName = strFrom + "_" + strSubject + "_" + strYear + "_" + strMonth + "_" + strDay;
             }
             else if (fileNameFormat == 3)
             {
-                UniquePSTName = strFrom + "_" + strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
+                strFileName = strFrom + "_" + strSubject + "_" + strDay + "_" + strMonth + "_" + strYear;
             }
             else if (fileNameFormat == 4)
             {
-                UniquePSTName = strDay + "_" + strMonth + "_" + strYear + "_" + strFrom + "_" + strSubject;
+                strFileName = strDay + "_" + strMonth + "_" + strYear + "_" + strFrom + "_" + strSubject;
             }
             else if (fileNameFormat == 5)
             {
-                UniquePSTName = strYear + "_" + strMonth + "_" + strDay + " " + strHour + "_" + strMinute + "_" + strSecond + "_" + strFrom + "_" + strSubject;
+                strFileName = strYear + "_" + strMonth + "_" + strDay + " " + strHour + "_" + strMinute + "_" + strSecond + "_" + strFrom + "_" + strSubject;
             }
             else if (fileNameFormat == 6)
             {
                 // Hour and minute are joined with no separator, so 9:05 gives "95" and 19:05 gives
                 // "195".
-                UniquePSTName = strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
+                strFileName = strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
             }
             else if (fileNameFormat == 7)
             {
-                UniquePSTName = strFrom + "_" + strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
+                strFileName = strFrom + "_" + strYear + "_" + strMonth + "_" + strDay + "_" + strHour + strMinute;
             }
             else if (fileNameFormat == 8)
             {
-                UniquePSTName = strMonth + "_" + strDay + "_" + strYear + "_" + strSubject + "_" + strFrom;
+                strFileName = strMonth + "_" + strDay + "_" + strYear + "_" + strSubject + "_" + strFrom;
             }
             else if (fileNameFormat == 9)
             {
-                UniquePSTName = strYear + "_" + strMonth + "_" + strDay + "_" + strFrom + "_" + strSubject;
+                strFileName = strYear + "_" + strMonth + "_" + strDay + "_" + strFrom + "_" + strSubject;
             }
             else if (fileNameFormat == 10)
             {
-                UniquePSTName = MsgCountId.ToString();
+                strFileName = MsgCountId.ToString();
             }
-            return UniquePSTName;
+            return strFileName;
         }
         
         /// <summary>
