@@ -86,7 +86,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -114,27 +114,27 @@ namespace QuadeRio
 
                 CompleteProcessing();
 
-                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 // The trial notice is shown whenever trial mode is on, even if fewer than 25
                 // mailboxes were selected.
                 if (blDemo)
                 {
                     message = LocalizedText.GetString(267);
-                    DialogResult demoResult = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(outputFolder))
                 {
                     // Not guarded. A failure to start goes to the outer handler, which shows the
                     // error and skips opening the result file.
-                    Process explorerProcess = System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
+                    System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
                 }
 
                 try
                 {
                     // Opens the result file with its associated program; any failure is ignored.
-                    Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
@@ -142,7 +142,7 @@ namespace QuadeRio
             {
                 // Any unhandled failure ends the whole run here, with no CompleteProcessing call
                 // and no result report.
-                DialogResult errorResult = MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
             }
         }
 
@@ -185,7 +185,7 @@ namespace QuadeRio
                             targetFolder = destinationTextBox.Text + '\\' + targetFolder;
                             if (!Directory.Exists(targetFolder))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                         }
                         catch { }
@@ -207,7 +207,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -234,23 +234,23 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     message = LocalizedText.GetString(267);
-                    DialogResult demoResult = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(outputFolder))
                 {
-                    Process explorerProcess = System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
+                    System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
                 }
 
                 try
                 {
-                    System.Diagnostics.Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
             catch (Exception e)
             {
-                DialogResult errorResult = MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
             }
         }
         
@@ -312,7 +312,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -333,12 +333,12 @@ namespace QuadeRio
                 string outputFolder = destinationTextBox.Text;
 
                 CompleteProcessing();
-                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 if (blDemo)
                 {
                     message = LocalizedText.GetString(267);
-                    DialogResult demoResult = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(outputFolder))
@@ -346,7 +346,7 @@ namespace QuadeRio
 
                 try
                 {
-                    System.Diagnostics.Process resultProcess = Process.Start(GetResultFilePath( destinationTextBox.Text.Trim()));
+                    Process.Start(GetResultFilePath( destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
@@ -393,7 +393,7 @@ namespace QuadeRio
                             targetFolder = destinationTextBox.Text + '\\' + targetFolder;
                             if (!Directory.Exists(targetFolder))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                         }
                         catch { }
@@ -415,7 +415,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -442,23 +442,23 @@ namespace QuadeRio
                 if (blDemo)
                 {
                     message = LocalizedText.GetString(267);
-                    DialogResult demoResult = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                    TopMostMessageBox.Show(message, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(outputFolder))
                 {
-                    Process explorerProcess = System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
+                    System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
                 }
 
                 try
                 {
-                    System.Diagnostics.Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
             catch (Exception e)
             {
-                DialogResult errorResult = MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
             }
         }
 
@@ -501,7 +501,7 @@ namespace QuadeRio
                             targetFolder = destinationTextBox.Text + '\\' + targetFolder;
                             if (!Directory.Exists(targetFolder))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                         }
                         catch { }
@@ -523,7 +523,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -617,7 +617,7 @@ namespace QuadeRio
                 int lastSlash = archivePath.LastIndexOf('\\');
                 if (lastSlash != -1)
                 {
-                    outputFolder = archivePath.Substring(0);
+                    outputFolder = archivePath;
                     outputFolder = outputFolder.Remove(lastSlash + 1);
                 }
 
@@ -634,13 +634,13 @@ namespace QuadeRio
 
                 if (Directory.Exists(outputFolder))
                 {
-                    Process explorerProcess = System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
+                    System.Diagnostics.Process.Start(LocalizedText.GetString(493), outputFolder);
                 }
 
 
                 try
                 {
-                    Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
@@ -677,7 +677,7 @@ namespace QuadeRio
                     if (initResult == 4)
                     {
                         string message = LocalizedText.GetString(1177);
-                        DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                        TopMostMessageBox.Show(message, strMessageBoxCaption);
                         return;
                     }
                 }
@@ -743,7 +743,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -772,12 +772,12 @@ namespace QuadeRio
                 string outputFolder = destinationTextBox.Text;
 
                 CompleteProcessing();
-                DialogResult doneResult = TopMostMessageBox.Show(doneMessage, strMessageBoxCaption);
+                TopMostMessageBox.Show(doneMessage, strMessageBoxCaption);
 
                 if (blDemo)
                 {
                     doneMessage = LocalizedText.GetString(267);
-                    DialogResult demoResult = TopMostMessageBox.Show(doneMessage, strMessageBoxCaption);
+                    TopMostMessageBox.Show(doneMessage, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(outputFolder))
@@ -785,7 +785,7 @@ namespace QuadeRio
 
                 try
                 {
-                    Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
@@ -864,7 +864,7 @@ namespace QuadeRio
                             targetFolder = destinationTextBox.Text + '\\' + targetFolder;
                             if (!Directory.Exists(targetFolder))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                         }
                         catch { }
@@ -886,7 +886,7 @@ namespace QuadeRio
                             if (!Directory.Exists(targetFolder + '\\' + subFolder))
                             {
                                 targetFolder = targetFolder + '\\' + subFolder;
-                                DirectoryInfo di = Directory.CreateDirectory(targetFolder);
+                                Directory.CreateDirectory(targetFolder);
                             }
                             else
                                 targetFolder = targetFolder + '\\' + subFolder;
@@ -929,7 +929,7 @@ namespace QuadeRio
 
                 try
                 {
-                    Process resultProcess = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch { }
             }
@@ -940,7 +940,7 @@ namespace QuadeRio
                     officeConverter.CloseWord();
                 }
                 catch { }
-                DialogResult errorResult = MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
             }
         }
     }

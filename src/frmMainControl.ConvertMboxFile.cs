@@ -85,7 +85,7 @@ namespace QuadeRio
                     {
                         if (mboxWriter != null)
                         {
-                            ((MboxStorageWriter)mboxWriter).Dispose();
+                            mboxWriter.Dispose();
                             mboxWriter = null;
                         }
                         mboxWriter = new Aspose.Email.Formats.Mbox.MboxrdStorageWriter(strMboxFile, false);
@@ -143,7 +143,7 @@ namespace QuadeRio
                     //''''''''''''''''''''''''''''''''''''''''''''''''''SAVE MESSAGE TO .pst directory
                     if (iSavingType == 0)
                     {
-                            string strID = folderInfo_Write.AddMessage(outlookMessage);
+                            folderInfo_Write.AddMessage(outlookMessage);
                     }
                     //'''''''''''''''''''''''''''''''''''''''''''''''''SAVE MESSAGE AS MSG
                     else if (iSavingType == 1)
@@ -472,7 +472,7 @@ namespace QuadeRio
                     else if (iSavingType == 4)
                     {
 
-                        ((MboxStorageWriter)(mboxWriter)).WriteMessage(mailMessage);
+                        mboxWriter.WriteMessage(mailMessage);
 
                     }
                      
@@ -1154,7 +1154,7 @@ namespace QuadeRio
                                 strFinal = folderPath + "\\" + Convert.ToString(num) + LocalizedText.GetString(1067);
                             }
 
-                            int iConvertSuccess = officeConverter.ConvertFile(strHtmlPath, strFinal, (eDirection)21);
+                            officeConverter.ConvertFile(strHtmlPath, strFinal, eDirection.HtmlToDoc);
 
                             if (File.Exists(strHtmlPath) == true)
                                 File.Delete(strHtmlPath);
@@ -1357,7 +1357,7 @@ namespace QuadeRio
                                 strFinal = folderPath + "\\" + Convert.ToString(num) + LocalizedText.GetString(1076);
                             }
 
-                            officeConverter.ConvertFile(strHtmlPath, strFinal, (eDirection)19);
+                            officeConverter.ConvertFile(strHtmlPath, strFinal, eDirection.HtmlToRtf);
 
                             if (File.Exists(strHtmlPath) == true)
                                 File.Delete(strHtmlPath);

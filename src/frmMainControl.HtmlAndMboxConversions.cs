@@ -134,7 +134,7 @@ namespace QuadeRio
                 //reset variables before returning 
                 CompleteProcessing();
 
-                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 //message for demo user
                 if (blDemo)
@@ -151,7 +151,7 @@ namespace QuadeRio
                 // outer error box after a completed run.
                 try
                 {
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -166,7 +166,7 @@ namespace QuadeRio
                     mboxWriter.Dispose();
                     mboxWriter = null;
                 }
-                DialogResult result = MessageBox.Show(Ex.Message);
+                MessageBox.Show(Ex.Message);
             }
         }
 
@@ -267,7 +267,7 @@ namespace QuadeRio
                 //reset variables before returning 
                 CompleteProcessing();
 
-                DialogResult result = TopMostMessageBox.Show(message, strMessageBoxCaption);
+                TopMostMessageBox.Show(message, strMessageBoxCaption);
 
                 //message for demo user
                 if (blDemo)
@@ -282,7 +282,7 @@ namespace QuadeRio
 
                 try
                 {
-                    System.Diagnostics.Process process = System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
+                    System.Diagnostics.Process.Start(GetResultFilePath(destinationTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -292,7 +292,7 @@ namespace QuadeRio
             {
                 // Any exception stops the remaining files and skips the summary and
                 // CompleteProcessing.
-                DialogResult result = System.Windows.Forms.MessageBox.Show(Ex.Message);
+                System.Windows.Forms.MessageBox.Show(Ex.Message);
             }
         }
     }

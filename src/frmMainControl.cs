@@ -134,7 +134,7 @@ namespace QuadeRio
         {
             // Reset the controls and defaults before the wizard starts, so every showing begins
             // from the same state.
-            bool success = ResetUiState();
+            ResetUiState();
             BeginWizard();
         }
         private bool ResetUiState()
@@ -403,7 +403,7 @@ namespace QuadeRio
                 int lastSlashPos = destinationTextBox.Text.LastIndexOf('\\');
                 if (lastSlashPos != -1)
                 {
-                    outputDirectory = destinationTextBox.Text.Substring(0);
+                    outputDirectory = destinationTextBox.Text;
                     outputDirectory = outputDirectory.Remove(lastSlashPos + 1);
                 }
                 CompleteProcessing();
@@ -473,7 +473,7 @@ namespace QuadeRio
                         uncompFileSelected += "DELETE_LATER.mbx";
                         if (System.IO.File.Exists(uncompFileSelected))
                             System.IO.File.Delete(uncompFileSelected);
-                        bool success = gzip.UncompressFile(NewMboxFilePath, uncompFileSelected);
+                        gzip.UncompressFile(NewMboxFilePath, uncompFileSelected);
                         
 
                     }
