@@ -34,10 +34,9 @@ namespace QuadeRio
 {
     public partial class frmMainControl :Form
     {
-         #region SUPPORT FOR ALL FOLDERS
 
         
-        #region Read Folder
+        #region Convert Mbox File
         public void ConvertMboxFile(int num,int iSavingType,FolderInfo folderInfo_Write,String folderPath,string  strTreePath,string strCurrentFolder)
         {
             
@@ -103,7 +102,7 @@ namespace QuadeRio
                     string strMsgPath = strTreePath;
 
 
-                    ///FOR COMPRESSION FEATURE
+                    //A GZIP-COMPRESSED FILE IS READ FROM ITS UNPACKED TEMP COPY
                     try
                     {
                         DecompressIfGzipped(strMsgPath);
@@ -126,7 +125,7 @@ namespace QuadeRio
                     }
 
 
-                #region ORIGINAL MESSAGE LOAD
+                #region LOAD AND SAVE THE MESSAGE
                     //load the message
                     MailMessage msg = MailMessage.Load(strMsgPath);
 
@@ -1420,7 +1419,6 @@ namespace QuadeRio
             {
             }
         }
-        #endregion
         #endregion
 
     }
