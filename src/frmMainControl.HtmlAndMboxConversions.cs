@@ -14,7 +14,8 @@ namespace QuadeRio
     public partial class frmMainControl : System.Windows.Forms.Form
     {
         /// <summary>
-        /// This function exports the user's Mbox file(s) and releases the shared Mbox writer when done.
+        /// This function exports the user's Mbox file(s) to one Mbox file per folder and releases
+        /// the shared Mbox writer when done.
         /// </summary>
         private void ConvertMboxToMbox()
         {
@@ -171,7 +172,7 @@ namespace QuadeRio
         }
 
         /// <summary>
-        /// This function exports the user's Mbox file(s).
+        /// This function exports the user's Mbox file(s) as HTML or MHTML.
         /// </summary>
         private void ConvertMboxToHtml()
         {
